@@ -82,6 +82,7 @@ public class CatJetpack : MonoBehaviour {
 		cj.theTree = theTree;
 		cj.lives = lives;
 		cj.livestxt = livestxt;
+		cj.cam = cam;
 		// The camera must follow the new SpaceCat child, or it keeps pointing at the destroyed
 		// one.
 		cam.target = newp.transform.FindChild ("SpaceCat").transform;
