@@ -103,6 +103,7 @@ public static class Program {
 		sa.targetupdate = 0.5f;
 		sa.seeyou = Clip ("seeyou");
 		sa.eatyou = Clip ("eatyou");
+		sa.lostyou = Clip ("lostyou");
 		Make ("Sight", 12, 6, santa.transform, true).AddComponent<santasee> ().sant = sa;
 
 		GameObject orni = Make ("Orni", 0, 0, null, true);

@@ -100,7 +100,8 @@ namespace UnityEngine {
 	}
 
 	public class Rigidbody2D : Component {
-		public Vector2 velocity, force;
+		public Vector2 velocity;
+		internal Vector2 force;
 		public float mass = 1;
 		public bool simulated = true;
 		public void AddForce (Vector2 f) => force = force + f;
