@@ -48,7 +48,9 @@ namespace UnityEngine {
 			}
 			Run ("Update");
 			foreach (var r in routines.ToArray ()) {
-				if (r.at <= frame && r.m && r.m.gameObject.activeInHierarchy) {
+				if (!r.m) {
+					routines.Remove (r);
+				} else if (r.at <= frame && r.m.gameObject.activeInHierarchy) {
 					routines.Remove (r);
 					Resume (r.m, r.e);
 				}
@@ -108,9 +110,10 @@ namespace UnityEngine {
 			Object Map (Object o) => o != null && map.TryGetValue (o, out Object k) ? k : o;
 			foreach (Component c in map.Values.OfType<Component> ()) {
 				foreach (FieldInfo f in c.GetType ().GetFields (Members)) {
-					if (f.GetValue (c) is Object o) {
+					object v = f.GetValue (c);
+					if (v is Object o) {
 						f.SetValue (c, Map (o));
-					} else if (f.GetValue (c) is Object[] list) {
+					} else if (v is Object[] list) {
 						list = (Object[])list.Clone ();
 						for (int i = 0; i < list.Length; i++) {
 							list [i] = Map (list [i]);
