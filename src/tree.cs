@@ -60,6 +60,10 @@ public class Tree : MonoBehaviour {
 			rocket.launching = true;
 			point += 100;
 			Points.text = "POINTS: " + point;
+			if (point > PlayerPrefs.GetInt ("score", 0)) {
+				PlayerPrefs.SetInt ("score", point);
+				highscore.text = "HIGHSCORE: " + point;
+			}
 			menu = true;
 			ResetGame ();
 		}

@@ -1,4 +1,3 @@
-// The game's jobs, through the example's commands and scenes.
 using System;
 using System.IO;
 using System.Linq;
