@@ -85,7 +85,7 @@ public class CatJetpack : MonoBehaviour {
 		cj.cam = cam;
 		// The camera must follow the new SpaceCat child, or it keeps pointing at the destroyed
 		// one.
-		cam.target = newp.transform.FindChild ("SpaceCat").transform;
+		cam.target = newp.transform.FindChild ("SpaceCat");
 		Destroy (transform.parent.gameObject);
 	}
 	
@@ -98,26 +98,17 @@ public class CatJetpack : MonoBehaviour {
 		if (!dead) {
 			bool go = false;
 
-			Vector3 unique = Vector3.zero;
-
 			if (Input.GetButton ("Up")) {
 				rb.AddForce (new Vector2 (0, thrusterForce));
 				go = true;
-
-				// unique is filled but never read here.
-				unique.y = -1;
 			}
 			if (Input.GetButton ("Left")) {
 				rb.AddForce (new Vector2 (-thrusterForce, 0));
 				go = true;
-
-				unique.x = -1;
 			}
 			if (Input.GetButton ("Right")) {
 				rb.AddForce (new Vector2 (thrusterForce, 0));
 				go = true;
-
-				unique.x = 1;
 			}
 
 			if (go) {
@@ -160,7 +151,6 @@ public class CatJetpack : MonoBehaviour {
 	/// tether line.
 	/// </summary>
 	public void GetOrni(GameObject newj){
-		Rigidbody2D newrb = newj.GetComponent<Rigidbody2D> ();
 		SpringJoint2D sp = newj.AddComponent<SpringJoint2D> ();
 		sp.connectedBody =rb;
 		sp.enableCollision = true;
