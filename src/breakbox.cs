@@ -20,7 +20,7 @@ public class breakbox : MonoBehaviour {
 			newmass += c.rigidbody.mass;
 		}
 
-		float magn = c.relativeVelocity.magnitude * (newmass);
+		float magn = c.relativeVelocity.magnitude * newmass;
 
 		// Hit sound plays above 5 and never restarts over itself.
 		if (magn > 5 && !a.isPlaying) {

@@ -36,8 +36,7 @@ public class Tree : MonoBehaviour {
 		point += 10;
 		Points.text = "POINTS: " + point;
 		// The high score is saved at once whenever the running points beat it.
-		int Lscore = PlayerPrefs.GetInt ("score", 0);
-		if (point > Lscore) {
+		if (point > PlayerPrefs.GetInt ("score", 0)) {
 			PlayerPrefs.SetInt ("score", point);
 			highscore.text = "HIGHSCORE: " + point;
 		} else {
