@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class JobTests {
+public class GameTests {
 	static string Run (params string[] commands) {
 		StringWriter output = new StringWriter ();
 		Console.SetOut (output);
